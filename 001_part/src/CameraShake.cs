@@ -31,9 +31,8 @@ public class CameraShake : MonoBehaviour
     void Update()
     {
 
-            // Offset radius is fixed at 0.7, so shakeAmount, shakeDuration and decreaseFactor have
-            // no effect here.
-            camTransform.localPosition = originalPos + Random.insideUnitSphere * 0.7f;
+            // Offset radius is shakeAmount; shakeDuration and decreaseFactor have no effect here.
+            camTransform.localPosition = originalPos + Random.insideUnitSphere * shakeAmount;
 
     }
 }

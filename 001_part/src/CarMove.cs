@@ -288,7 +288,7 @@ public class CarMove : MonoBehaviour
                                                 this.transform.position.y,
                                                 targetZPos), Time.deltaTime * carSpeed);
 
-        // On Windows a mouse release switches lanes; elsewhere the first touch ending does.
+        // On Windows a mouse release switches lanes; elsewhere each touch ending does.
         if (SystemInfo.operatingSystem.IndexOf("Win") != -1)
         {
             {
@@ -299,11 +299,9 @@ public class CarMove : MonoBehaviour
             }
         } else
         {
-            // Inside the loop, each active touch repeats the check on touch 0, so one release with
-            // several fingers down can trigger several switches.
             for (var i = 0; i < Input.touchCount; i++) {
             if (Input.touchCount > 0) {
-                if (Input.GetTouch(0).phase == TouchPhase.Ended && started) {
+                if (Input.GetTouch(i).phase == TouchPhase.Ended && started) {
                     jumpCar();
                 }
             }
