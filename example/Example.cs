@@ -49,6 +49,8 @@ public static class Example
         return brick;
     }
 
+    public static GameObject[] Bricks() => Object.FindObjectsOfType<GameObject>().Where(g => g.name == "Brick(Clone)").ToArray();
+
     static Text Label(string name) => new GameObject(name).AddComponent<Text>();
 
     public static void Run(int frames)
@@ -80,7 +82,7 @@ public static class Example
     {
         CarMove car = BuildScene();
         Run(1);
-        GameObject[] bricks = Object.FindObjectsOfType<GameObject>().Where(g => g.name == "Brick(Clone)").ToArray();
+        GameObject[] bricks = Bricks();
         WriteLine("Track: " + bricks.Length + " bricks, from x " + bricks[0].transform.position.x + " to x " + bricks[^1].transform.position.x);
         Show(car, "Before the run");
         car.startGame();

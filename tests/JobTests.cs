@@ -1,6 +1,5 @@
 // The jobs of ../shared/JOBS.md, each through the example's scene, and the rules they rest on.
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -32,7 +31,7 @@ public class JobTests
     {
         float scoreCarX = car.scoreCar.transform.position.x;
         Example.Run(1);
-        GameObject[] bricks = Object.FindObjectsOfType<GameObject>().Where(g => g.name == "Brick(Clone)").ToArray();
+        GameObject[] bricks = Example.Bricks();
         Assert.Equal(1000, bricks.Length);
         Transform previous = GameObject.FindGameObjectWithTag("first").transform;
         for (int i = 0; i < bricks.Length; i++)
