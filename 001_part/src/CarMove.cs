@@ -377,6 +377,7 @@ public class CarMove : MonoBehaviour
     void cancelShake()
     {
         needsShake = false;
+        camTransform.localPosition = originalCamPos;
     }
 
 }
