@@ -161,7 +161,7 @@ public class CarMove : MonoBehaviour
 
         // Score is distance along x rounded to whole units; a saved value that is missing reads as
         // 0, so any positive run beats it.
-        int finalscore = (int)Mathf.RoundToInt(finalPos.x);
+        int finalscore = Mathf.RoundToInt(finalPos.x);
 
         if (hiscore < finalscore)
         {
@@ -239,7 +239,7 @@ public class CarMove : MonoBehaviour
             GameObject platform = null;
             if (currDir == LEFT_DIR)
             {
-                platform = (GameObject)Object.Instantiate(platformBrick);
+                platform = Object.Instantiate(platformBrick);
                 platform.transform.localScale = new Vector3(platform.transform.localScale.x + Random.Range(5.0f, 20.0f), platform.transform.localScale.y, platform.transform.localScale.z);
                 // Width grows by 5 to 20 over the prefab's, and x starts at the previous brick's x
                 // plus its x scale minus 10.
@@ -250,7 +250,7 @@ public class CarMove : MonoBehaviour
 
             if (currDir == RIGHT_DIR)
             {
-                platform = (GameObject)Object.Instantiate(platformBrick);
+                platform = Object.Instantiate(platformBrick);
                 platform.transform.localScale = new Vector3(platform.transform.localScale.x + Random.Range(5.0f, 20.0f), platform.transform.localScale.y, platform.transform.localScale.z);
                 platform.transform.position = new Vector3(prevBrick.transform.position.x + prevBrick.transform.localScale.x - 10.0f,
                                                          platformBrick.transform.position.y,

@@ -77,15 +77,15 @@ public class Object
 {
     public string name;
 
-    public static Object Instantiate(Object original)
+    public static T Instantiate<T>(T original) where T : Object
     {
-        Transform source = ((GameObject)original).transform;
+        Transform source = (original as GameObject).transform;
         GameObject copy = new GameObject(original.name + "(Clone)");
         copy.tag = source.gameObject.tag;
         copy.transform.position = source.position;
         copy.transform.rotation = source.rotation;
         copy.transform.localScale = source.localScale;
-        return copy;
+        return copy as T;
     }
 
     public static T[] FindObjectsOfType<T>() where T : Object => Engine.objects.OfType<T>().ToArray();
