@@ -230,9 +230,7 @@ public class CarMove : MonoBehaviour
     GameObject createPlatforms(int count)
     {
 
-        int i = 0;
-        int end = count;
-        for (i = 0; i < end; i++)
+        for (int i = 0; i < count; i++)
         {
             // Flipping first means a start from RIGHT makes the first new brick a LEFT one.
             currDir = (currDir == RIGHT_DIR ? LEFT_DIR : RIGHT_DIR);
@@ -314,13 +312,12 @@ public class CarMove : MonoBehaviour
     {
         float MyMoveSpeed = 1.0f;
 
-        Vector3 ToTargetVector = targetPos; // i.e., the target's position
         Vector3 currentPos = this.transform.position;// i.e., this object's position
 
-        if (Vector3.Distance(currentPos, ToTargetVector) > .1f)
+        if (Vector3.Distance(currentPos, targetPos) > .1f)
         {
             //Calculate the vector towards the target
-            Vector3 dirToTarget = ToTargetVector - currentPos;
+            Vector3 dirToTarget = targetPos - currentPos;
             dirToTarget.Normalize(); // Normalized = same vector but with a length (magnitude) of 1
 
             transform.Translate(dirToTarget.x * MyMoveSpeed * Time.deltaTime, dirToTarget.y * MyMoveSpeed * Time.deltaTime, dirToTarget.z * MyMoveSpeed * Time.deltaTime, Space.World);
