@@ -348,12 +348,12 @@ public class CarMove : MonoBehaviour
                                               * Time.deltaTime;
         rb.MovePosition(rb.position + movementVector);
 
-        int camY = -3;
+        int minCarY = -3;
         int carY = Mathf.RoundToInt(this.transform.position.y);
 
         // Rounded y outside -3 to 1 counts as falling off: shake, play the sound, then reset the
         // run.
-        if (carY < camY || carY > 1)
+        if (carY < minCarY || carY > 1)
         {
             invokeShake(0.5f);
             AudioClips[0].Play();
