@@ -90,7 +90,7 @@ public class CarMove : MonoBehaviour
     void markStart()
     {
         started = true;
-        // Adds 2 to carSpeed every 3s from the start: 12 at start, 18 after 9s.
+        // Adds 2 to carSpeed at once and every 3s after: 14 at start, 20 after 9s.
         InvokeRepeating("increaseSpeed", 0.0f, 3.0f);
     }
 
